@@ -14,7 +14,7 @@ namespace PelroDex
         [STAThread]
         static void Main()
         {
-            SetProcessDPIAware();
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) SetProcessDPIAware();
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new MotorGUIForm());

@@ -11,7 +11,7 @@ namespace Common.Enums
         /// デフォルト
         /// </summary>
         [Display(Name = "English")]
-        Default = 0,
+        OS_Default = 0,
 
         /// <summary>
         /// 日本語

@@ -80,7 +80,7 @@ namespace PelroDex
             catch (System.IO.IOException) { ; }
             catch (Exception e)
             {
-                System.Windows.MessageBox.Show(e.Message);
+                MessageBox.Show(e.Message);
             }
         }
 

@@ -23,9 +23,9 @@ namespace PelroDex.Utils
             try
             {
                 string settingDir = Path.SettingDirectory;
-                stringXRS.Add(DisplayLanguage.OS_Default, new ResXResourceSet(System.IO.Path.Combine(settingDir, @"Resources\Strings.resx")));
-                stringXRS.Add(DisplayLanguage.Japanese, new ResXResourceSet(System.IO.Path.Combine(settingDir, @"Resources\Strings.ja-JP.resx")));
-                stringXRS.Add(DisplayLanguage.Chinese, new ResXResourceSet(System.IO.Path.Combine(settingDir, @"Resources\Strings.zh-CN.resx")));
+                stringXRS.Add(DisplayLanguage.OS_Default, new ResXResourceSet(System.IO.Path.Combine(settingDir, "Resources", "Strings.resx")));
+                stringXRS.Add(DisplayLanguage.Japanese, new ResXResourceSet(System.IO.Path.Combine(settingDir, "Resources", "Strings.ja-JP.resx")));
+                stringXRS.Add(DisplayLanguage.Chinese, new ResXResourceSet(System.IO.Path.Combine(settingDir, "Resources", "Strings.zh-CN.resx")));
             }
             catch (Exception ex)
             {
