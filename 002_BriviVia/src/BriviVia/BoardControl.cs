@@ -185,7 +185,7 @@ namespace PelroDex
             return new NumericUpDown
             {
                 Width = 80,
-                DecimalPlaces = real ? 2 : 0,
+                DecimalPlaces = real ? 4 : 0,
                 Minimum = real ? 0 : Math.Max(Convert.ToDecimal(type.GetField("MinValue").GetValue(null)), int.MinValue),
                 Maximum = real ? 100000 : Math.Min(Convert.ToDecimal(type.GetField("MaxValue").GetValue(null)), int.MaxValue),
             };

@@ -256,11 +256,11 @@ namespace PelroDex
                 {
                     string data = serialPort.ReadExisting();
                     string id = data.Split('\r', '\n').Select(s => s.Trim()).FirstOrDefault(s => Id.GetIdList().Contains(s));
+                    loggers[id ?? SelectedId].WriteLogText(Logger.Type.Receive, "Receive: " + data.TrimEnd());
                     if (id != null)
                     {
                         tabControl.SelectedTab = tabControl.TabPages[id];
                     }
-                    loggers[SelectedId].WriteLogText(Logger.Type.Receive, "Receive: " + data.TrimEnd());
                 }
             }
             catch (Exception)
