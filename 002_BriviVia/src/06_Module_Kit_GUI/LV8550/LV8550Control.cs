@@ -22,7 +22,7 @@ namespace PelroDex
         private readonly ComboBox[] modeCombos = { CreateCombo(pwmModes), CreateCombo(pwmModes) };
         private readonly NumericUpDown[] dutyInputs = { new NumericUpDown { Width = 60 }, new NumericUpDown { Width = 60 } };
         private readonly ComboBox testCombo = CreateCombo(Enumerable.Range(1, 9).Select(i => "Test " + i).ToArray());
-        private readonly Button testStartButton = new Button { Text = "Start", AutoSize = true };
+        private readonly Button testStartButton;
         private readonly Label seqLabel = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
         private readonly Scenario scenario = new Scenario();
         private CancellationTokenSource testCancel;
@@ -54,7 +54,7 @@ namespace PelroDex
                     AddButton("Stop", "SetStartFlag(motorNo, 0)", () => Send("SetStartFlag", m, 0)));
             }
             var testStopButton = new Button { Text = "Stop", AutoSize = true };
-            testStartButton.Click += (s, e) => StartTest();
+            testStartButton = AddButton("Start", "test1 .. test9", StartTest);
             testStopButton.Click += (s, e) => testCancel?.Cancel();
             scenario.Endevent += (s, e) => testStartButton.Enabled = true;
             AddRow(testCombo, testStartButton, testStopButton);
@@ -142,11 +142,7 @@ namespace PelroDex
 
         private void StartTest()
         {
-            if (scenario.testflag || seqRunning)
-            {
-                MessageBox.Show(MotorGUIForm.GetString(Resource.MsgPressStopButton));
-            }
-            else if (testCombo.SelectedIndex < 0)
+            if (testCombo.SelectedIndex < 0)
             {
                 MessageBox.Show(MotorGUIForm.GetString(Resource.MsgSelectSequenceID));
             }
@@ -190,8 +186,7 @@ namespace PelroDex
             {
                 return true;
             }
-            Logger.WriteLogText(Logger.Type.None, MotorGUIForm.GetString(Resource.LogSerialPortNotOpened));
-            MessageBox.Show(MotorGUIForm.GetString(Resource.MsgSerialPortNotOpened));
+            MotorGUIForm.ShowNotOpened(Logger);
             return false;
         }
 

@@ -115,13 +115,21 @@ namespace PelroDex
         {
             if (!connected)
             {
-                logger.WriteLogText(Logger.Type.None, GetString(Resource.LogSerialPortNotOpened));
-                MessageBox.Show(GetString(Resource.MsgSerialPortNotOpened));
+                ShowNotOpened(logger);
                 return;
             }
             logger.WriteLogText(Logger.Type.Api, call);
             logger.WriteLogText(Logger.Type.Send, "Send: " + BitConverter.ToString(frame).Replace('-', ' '));
             serialPort.Write(frame, 0, frame.Length);
+        }
+
+        /// <summary>
+        /// Logs and shows that the port is not open, instead of sending
+        /// </summary>
+        internal static void ShowNotOpened(Logger logger)
+        {
+            logger.WriteLogText(Logger.Type.None, GetString(Resource.LogSerialPortNotOpened));
+            MessageBox.Show(GetString(Resource.MsgSerialPortNotOpened));
         }
 
         private static Logger CreateLogger(string id)
