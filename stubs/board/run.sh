@@ -7,5 +7,5 @@ here=$(cd "$(dirname "$0")" && pwd)
 cc -shared -fPIC -o /tmp/ptyioctl.so "$here/ptyioctl.c" -ldl
 python3 "$here/board.py" "${1:-LV8702}" /tmp/ttyBoard > /tmp/board.log 2>&1 &
 board=$!
-LD_PRELOAD=/tmp/ptyioctl.so mono "$here/../../002_BriviVia/src/bin/Debug/net48/MotorControlTool.exe" || true
+LD_PRELOAD=/tmp/ptyioctl.so mono "$here/../../PelroDex/bin/Debug/net48/MotorControlTool.exe" || true
 kill $board
