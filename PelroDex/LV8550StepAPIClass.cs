@@ -9,10 +9,7 @@ namespace PelroDex
         public byte[] SetStepAngle(float angle)
         {
             byte[] data = new byte[5] { 0x69, 0x00, 0x00, 0x00, 0x00 };
-            byte[] list = { 0x00, 0x00 };
-            ushort temp;
-            temp = (ushort)(angle * 100);
-            list = BitConverter.GetBytes(temp);
+            byte[] list = BitConverter.GetBytes((ushort)(angle * 100));
             for (int i = 0; i < 2; i++)
             {
                 data[i + 1] = list[i];
@@ -24,18 +21,12 @@ namespace PelroDex
         public byte[] MotorRotationDeg(float frequency, decimal degree, LV8550StepControl.Direction direction, LV8550StepControl.Excitation step)
         {
             byte[] data = new byte[9] { 0x6A, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-            byte[] list = { 0x00, 0x00 };
-            byte[] list2 = { 0x00, 0x00, 0x00, 0x00 };
-            ushort temp;
-
-            temp = (ushort)(frequency * 10);
-            list = BitConverter.GetBytes(temp);
+            byte[] list = BitConverter.GetBytes((ushort)(frequency * 10));
             for (int i = 0; i < 2; i++)
             {
                 data[i + 1] = list[i];
             }
-            uint utemp = (uint)(degree * 100);
-            list2 = BitConverter.GetBytes(utemp);
+            byte[] list2 = BitConverter.GetBytes((uint)(degree * 100));
             for (int i = 0; i < 4; i++)
             {
                 data[i + 3] = list2[i];
@@ -49,18 +40,12 @@ namespace PelroDex
         public byte[] MotorRotationTime(float frequency, decimal time, LV8550StepControl.Direction direction, LV8550StepControl.Excitation step)
         {
             byte[] data = new byte[7] { 0x6B, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-            byte[] list = { 0x00, 0x00 };
-            byte[] list2 = { 0x00, 0x00 };
-            ushort temp;
-
-            temp = (ushort)(frequency * 10);
-            list = BitConverter.GetBytes(temp);
+            byte[] list = BitConverter.GetBytes((ushort)(frequency * 10));
             for (int i = 0; i < 2; i++)
             {
                 data[i + 1] = list[i];
             }
-            uint utemp = (uint)(time * 10);
-            list2 = BitConverter.GetBytes(utemp);
+            byte[] list2 = BitConverter.GetBytes((uint)(time * 10));
             for (int i = 0; i < 2; i++)
             {
                 data[i + 3] = list2[i];
@@ -74,18 +59,12 @@ namespace PelroDex
         public byte[] MotorRotationStep(float frequency, decimal stepCount, LV8550StepControl.Direction direction, LV8550StepControl.Excitation step)
         {
             byte[] data = new byte[9] { 0x6C, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
-            byte[] list = { 0x00, 0x00 };
-            byte[] list2 = { 0x00, 0x00, 0x00, 0x00 };
-            short temp;
-
-            temp = (short)(frequency * 10);
-            list = BitConverter.GetBytes(temp);
+            byte[] list = BitConverter.GetBytes((short)(frequency * 10));
             for (int i = 0; i < 2; i++)
             {
                 data[i + 1] = list[i];
             }
-            uint utemp = (uint)stepCount * 10;
-            list2 = BitConverter.GetBytes(utemp);
+            byte[] list2 = BitConverter.GetBytes((uint)stepCount * 10);
             for (int i = 0; i < 4; i++)
             {
                 data[i + 3] = list2[i];

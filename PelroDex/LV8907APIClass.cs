@@ -12,9 +12,9 @@ namespace PelroDex
             //校正和
             for (int i = 0; i < send[1]; i++)
             {
-                checksum += (byte)send[i];
+                checksum += send[i];
             }
-            return (byte)checksum;
+            return checksum;
         }
         public byte[] SetChipEnable(byte onoff)
         {
