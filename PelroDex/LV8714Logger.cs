@@ -17,8 +17,8 @@ namespace PelroDex
             StringReader sr = new StringReader(text);
             while (sr.Peek() > -1)
             {
-                string Data = sr.ReadLine();
-                if (Data.IndexOf("Test GUI log") > -1)
+                string line = sr.ReadLine();
+                if (line.IndexOf("Test GUI log") > -1)
                 {
                     result = "#include <" + Id + "_Lib.h>"+ Environment.NewLine;
                     result += string.Format("#include <TimerThree.h>{0}", Environment.NewLine);
@@ -34,9 +34,9 @@ namespace PelroDex
                 }
                 else
                 {
-                    if (Regex.IsMatch(Data, @"\(.*\)"))
+                    if (Regex.IsMatch(line, @"\(.*\)"))
                     {
-                        result += "\tLib." + Data + ";" + Environment.NewLine;
+                        result += "\tLib." + line + ";" + Environment.NewLine;
                         result += string.Format("\tdelay(0);//0msec{0}", Environment.NewLine);
                     }
                 }
@@ -50,7 +50,7 @@ namespace PelroDex
             result += "{" + Environment.NewLine;
             result += "}" + Environment.NewLine;
 
-            result.TrimStart(System.Text.Encoding.Default.GetChars(new byte[] { }));
+            result.TrimStart();
 
             return result;
         }
