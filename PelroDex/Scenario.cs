@@ -3,6 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.IO.Ports;
+using PelroDex.Constants;
 namespace PelroDex
 {
     internal class Scenario
@@ -19,7 +20,7 @@ namespace PelroDex
         {
         }
 
-        static Logger Logs = new Logger("LV8548DC") { Dock = DockStyle.Fill };
+        static Logger Logs = new Logger(Id.LV8550) { Dock = DockStyle.Fill };
 
         public void testini(SerialPort sp, LV8550APIClass api8550, Logger reservedLogger)
         {
